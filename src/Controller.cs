@@ -315,7 +315,7 @@ public class Controller : MonoBehaviour
 			// Add to player step count
 			if (!bStepAdded) {
 				bStepAdded = true;
-				Instantiate(audio_footstep, foot_l.position, transform.rotation);
+				Instantiate(audio_footstep, foot_r.position, transform.rotation);
 				AddStep();
 									
 			}
