@@ -113,11 +113,13 @@ namespace UnityEngine {
 			}
 			// A trigger and another collider that begin to overlap, one of them with a Rigidbody.
 			List<Collider> colliders = Colliders().ToList();
+			Vector3[] min = colliders.Select(c => c.Min()).ToArray(), max = colliders.Select(c => c.Max()).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int k = i + 1; k < colliders.Count; k++) {
 					Collider a = colliders[i], b = colliders[k];
-					if (!(a.isTrigger || b.isTrigger) || !(a.rigidbody || b.rigidbody) || a.gameObject == b.gameObject || !Overlap(a, b)) continue;
+					bool bOverlap = min[i].x <= max[k].x && min[k].x <= max[i].x && min[i].y <= max[k].y && min[k].y <= max[i].y && min[i].z <= max[k].z && min[k].z <= max[i].z;
+					if (!(a.isTrigger || b.isTrigger) || !(a.rigidbody || b.rigidbody) || a.gameObject == b.gameObject || !bOverlap) continue;
 					now.Add((a, b));
 					if (contacts.Contains((a, b)) || contacts.Contains((b, a))) continue;
 					SendAll(a.gameObject, "OnTriggerEnter", b);
@@ -125,11 +127,6 @@ namespace UnityEngine {
 				}
 			}
 			contacts = now;
-		}
-
-		static bool Overlap (Collider a, Collider b) {
-			Vector3 aMin = a.Min(), aMax = a.Max(), bMin = b.Min(), bMax = b.Max();
-			return aMin.x <= bMax.x && bMin.x <= aMax.x && aMin.y <= bMax.y && bMin.y <= aMax.y && aMin.z <= bMax.z && bMin.z <= aMax.z;
 		}
 
 		internal static IEnumerable<Collider> Colliders () {
