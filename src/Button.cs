@@ -81,7 +81,8 @@ public class Button : MonoBehaviour {
 				gameObject.GetComponent<TextMesh>().text = "control layout [align right]";
 			}
 		}else if(sLevelID == "buy_item_next" || sLevelID == "buy_item_prev"){
-			
+			// The shop opens on its first panel, so the shared index starts there too.
+			iAcc = 0;
 		}else if(sLevelID == "buy_item_00"){
 			
 			// GameObject.Find skips inactive objects, so each accessory is looked up before it or

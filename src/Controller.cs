@@ -796,7 +796,7 @@ public class Controller : MonoBehaviour
 			}else{
 				foot_l.GetComponent<FixedJoint>().connectedBody.gameObject.GetComponent<BoxCollider>().enabled = true;
 			}
-			if (!bMoveRightLeg && !bMoveRightLegUp) {
+			if (!bMoveRightLeg && !bMoveRightLegUp && !bDead) {
 				foot_r.GetComponent<FixedJoint>().connectedBody.gameObject.GetComponent<BoxCollider>().enabled = false;
 			}else{
 				foot_r.GetComponent<FixedJoint>().connectedBody.gameObject.GetComponent<BoxCollider>().enabled = true;
@@ -931,7 +931,7 @@ public class Controller : MonoBehaviour
 
 				PlayerPrefs.SetInt (Application.loadedLevelName + "_star_steps", 1);
 			
-			} else if (fCurrentTime <= iTargetSeconds) {
+			} else if (PlayerPrefs.GetInt (Application.loadedLevelName + "_star_time") != 1 && fCurrentTime <= iTargetSeconds) {
 			
 				yield return new WaitForSeconds (0.25f);
 

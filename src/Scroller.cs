@@ -20,7 +20,7 @@ public class Scroller : MonoBehaviour {
 		// A new grab position is taken only after the previous press has been released.
 		if (!bGrabbed){
 			bGrabbed = true;
-			grabPos = Camera.main.ViewportToWorldPoint(Input.mousePosition);
+			grabPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		}
 	}
 	

@@ -39,6 +39,7 @@ public class Sway : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		float fLastValue = fRotValue;
 		if (bRotUp){
 			fRotValue += fRotSpeed * Time.deltaTime;
 		}else{
@@ -54,8 +55,8 @@ public class Sway : MonoBehaviour {
 			bRotUp = true;
 		}
 		
-		// Re-randomizes only when the value lands exactly on zero.
-		if (fRotValue == 0 && bRandomize)
+		// Re-randomizes each time the value crosses zero.
+		if ((fLastValue < 0) != (fRotValue < 0) && bRandomize)
 			RandomizeValues();
 		
 		// iAxis 0 sways z, 1 sways y and 2 sways x. Other values leave the rotation untouched.

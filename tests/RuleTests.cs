@@ -18,6 +18,12 @@ public class RuleTests {
 		Assert.Equal(1, PlayerPrefs.GetInt("Act1_star_time"));
 		Assert.NotNull(Find("mask1"));
 		Assert.Null(Find("mask3"));
+		// A replay that misses the steps again earns nothing more.
+		c = Load("Act1", Prefs("Act1_stars", 2, "Act1_star_time", 1, "total_medals", 2));
+		c.iTargetSteps = -1;
+		Finish(c);
+		Assert.Equal(2, PlayerPrefs.GetInt("Act1_stars"));
+		Assert.Equal(2, PlayerPrefs.GetInt("total_medals"));
 	}
 
 	[Fact]

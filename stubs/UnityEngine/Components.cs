@@ -68,6 +68,9 @@ namespace UnityEngine {
 			float h = Height(v.z);
 			return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * h * pixelWidth / pixelHeight, (v.y - 0.5f) * h, v.z);
 		}
+		public Vector3 ScreenToWorldPoint (Vector3 p) {
+			return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
+		}
 		public Vector3 WorldToViewportPoint (Vector3 p) {
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
 			float h = Height(l.z);
@@ -78,7 +81,7 @@ namespace UnityEngine {
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 		}
 		public Ray ScreenPointToRay (Vector3 p) {
-			return new Ray(transform.position, ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, 1)) - transform.position);
+			return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1)) - transform.position);
 		}
 	}
 
