@@ -489,7 +489,7 @@ public class Controller : MonoBehaviour
 				// Only colliders on layer 9 can be grabbed.
 				int layerMask = 1 << 9;
 
-				Ray ray = Camera.main.camera.ScreenPointToRay (Input.mousePosition); 
+				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition); 
 				RaycastHit hit;
 				if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
 

@@ -17,7 +17,7 @@ public class TouchControl : MonoBehaviour {
 				// Right drive the feet.
 				int layerMask = 1 << 9;
 				
-				Ray ray = Camera.main.camera.ScreenPointToRay(Input.GetTouch(i).position);
+				Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 				RaycastHit hit;
 				if (Physics.Raycast(ray,out hit,Mathf.Infinity,layerMask) && hit.collider.tag != "Untagged"){
 					if (hit.collider.tag == "Left"){

@@ -113,7 +113,6 @@ namespace UnityEngine {
 		public Collider collider { get { return gameObject.collider; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public AudioSource audio { get { return gameObject.audio; } }
-		public Camera camera { get { return gameObject.camera; } }
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
 		internal virtual Component Clone () { return (Component)MemberwiseClone(); }
 	}
