@@ -636,12 +636,12 @@ public class Controller : MonoBehaviour
 						fFootTrans += fFootTransIncrement * Time.deltaTime;
 					
 						if (bMoveRightLegUp) {
-							float fLeftRaiseResists = fFootRaiseSpeed;
+							float fRightRaiseResists = fFootRaiseSpeed;
 							// If the feet are too close together, the feet want to move up at a slower rate, this gives extra height on the step.
 							if (foot_r.transform.position.z - pelvisConstraint.transform.position.z < 0) {
-								fLeftRaiseResists = fFootRaiseSpeed - (foot_r.transform.position.z - pelvisConstraint.transform.position.z) * -1.0f * 1.5f;
+								fRightRaiseResists = fFootRaiseSpeed - (foot_r.transform.position.z - pelvisConstraint.transform.position.z) * -1.0f * 1.5f;
 							}
-							foot_r.Translate (Vector3.up * fLeftRaiseResists * Time.deltaTime);
+							foot_r.Translate (Vector3.up * fRightRaiseResists * Time.deltaTime);
 							foot_r.Translate (Vector3.forward * (fFootTrans * (fDistanceBetweenLegs * 0.85f)) * Time.deltaTime);
 
 			
@@ -654,12 +654,12 @@ public class Controller : MonoBehaviour
 							fFootTrans += fFootTransIncrement * Time.deltaTime;
 						
 							if (bMoveRightLegUp) {
-								float fLeftRaiseResists = fFootRaiseSpeed;
+								float fRightRaiseResists = fFootRaiseSpeed;
 							// If the feet are too close together, the feet want to move up at a slower rate, this gives extra height on the step.
 							if (foot_r.transform.position.z - pelvisConstraint.transform.position.z < 0) {
-								fLeftRaiseResists = fFootRaiseSpeed - (foot_r.transform.position.z - pelvisConstraint.transform.position.z) * -1.0f * 1.5f;
+								fRightRaiseResists = fFootRaiseSpeed - (foot_r.transform.position.z - pelvisConstraint.transform.position.z) * -1.0f * 1.5f;
 							}
-							foot_r.Translate (Vector3.up * fLeftRaiseResists * Time.deltaTime);
+							foot_r.Translate (Vector3.up * fRightRaiseResists * Time.deltaTime);
 							foot_r.Translate (Vector3.forward * (fFootTrans * (fDistanceBetweenLegs * 0.85f)) * Time.deltaTime);
 
 						
