@@ -250,8 +250,8 @@ public class Controller : MonoBehaviour
 			foot_l.rigidbody.isKinematic = false;
 
 			// Opposite impulses on the two jointed bodies spread the legs apart in the air.
-			foot_r.GetComponent<FixedJoint> ().connectedBody.gameObject.rigidbody.AddForce (Vector3.forward * 30.0f, ForceMode.Impulse);
-			foot_l.GetComponent<FixedJoint> ().connectedBody.gameObject.rigidbody.AddForce (-Vector3.forward * 30.0f, ForceMode.Impulse);
+			foot_r.GetComponent<FixedJoint> ().connectedBody.AddForce (Vector3.forward * 30.0f, ForceMode.Impulse);
+			foot_l.GetComponent<FixedJoint> ().connectedBody.AddForce (-Vector3.forward * 30.0f, ForceMode.Impulse);
 			StartCoroutine("JumpDuration");
 
 		}
