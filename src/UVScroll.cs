@@ -19,7 +19,7 @@ public class UVScroll : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Grows without bound. fSpeed 1.5 scrolls 1.5 texture lengths per second.
-		fScrollState += 1.0f * fSpeed * Time.deltaTime;
+		fScrollState += fSpeed * Time.deltaTime;
 		if (bMainTex)
 			renderer.material.SetTextureOffset ("_MainTex", new Vector2(0,fScrollState));
 		else
