@@ -1,4 +1,4 @@
-// The rules that the jobs rest on: the star count's branches, the jump window, the death conditions,
+// The rules that play rests on: the star count's branches, the jump window, the death conditions,
 // the option cycles, buying, the endless unlock, the endless speed-up and best time.
 using System.Linq;
 using UnityEngine;

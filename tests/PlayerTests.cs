@@ -1,13 +1,13 @@
-// One short test a job of ../shared/JOBS.md, started as a player starts it from the example host.
+// One short test for each thing the player does, started as a player starts it from the example host.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
 
-public class JobTests {
+public class PlayerTests {
 
 	[Fact]
-	public void Job01_StepCountsAndPastTargetTurnsRed () {
+	public void StepCountsAndPastTargetTurnsRed () {
 		Controller c = Load("Act1");
 		Run("press left", "wait 0.2");
 		Assert.Equal(0.5f, Find("ctrl_but_left").renderer.material.GetTextureOffset("_MainTex").x);
@@ -24,7 +24,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job02_TimerReadsTimeAndTargetAndTurnsRed () {
+	public void TimerReadsTimeAndTargetAndTurnsRed () {
 		Controller c = Load("Act1");
 		Run("wait 3");
 		Assert.Equal("00:03 / 00:20", Text("time"));
@@ -35,7 +35,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job03_ReleaseEarlyInTheOtherStepJumpsAndLandingCountsOneStep () {
+	public void ReleaseEarlyInTheOtherStepJumpsAndLandingCountsOneStep () {
 		Controller c = Load("Act1");
 		Run("press left", "press right", "wait 0.05", "release left", "release right");
 		Assert.NotNull(Find("audio_jump(Clone)"));
@@ -46,7 +46,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job04_WideSplitGaspsAndFlickersThenTurnsWhite () {
+	public void WideSplitGaspsAndFlickersThenTurnsWhite () {
 		Controller c = Load("Act1");
 		Run("press left", "wait 0.65");
 		Assert.True(Vector3.Distance(c.foot_l.position, c.foot_r.position) > 3.2f);
@@ -60,7 +60,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job05_WalkingIntoTheTrapDies () {
+	public void WalkingIntoTheTrapDies () {
 		Controller c = Load("Act2");
 		Walk(c, 8);
 		Assert.True(c.bDead);
@@ -68,7 +68,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job06_DeathTakesThePlayerApartAndShowsTheFailScreen () {
+	public void DeathTakesThePlayerApartAndShowsTheFailScreen () {
 		Controller c = Load("Act2");
 		Walk(c, 8);
 		Assert.True(c.bDead);
@@ -91,7 +91,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_HangingHooksTheHandAndLandsSafelyOverGround () {
+	public void HangingHooksTheHandAndLandsSafelyOverGround () {
 		Controller c = Load("Act1");
 		Run("mouse hold", "wait 0.2");
 		Assert.True(c.bHooked);
@@ -105,7 +105,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job08_ReachingTheFlagCompletesTheActAndCountsStars () {
+	public void ReachingTheFlagCompletesTheActAndCountsStars () {
 		Controller c = Load("Act1");
 		Walk(c, 10);
 		Assert.Equal("ACT 1 COMPLETE!", Text("go"));
@@ -125,7 +125,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job09_SavedStarsDimTheirButtonAndDropTheTarget () {
+	public void SavedStarsDimTheirButtonAndDropTheTarget () {
 		Load("Act1", Prefs("Act1_star_steps", 1, "Act1_star_time", 1));
 		Run("wait 1");
 		Assert.Equal(0.5f, Colour(Find("hud_steps")).a);
@@ -135,7 +135,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job10_EndlessSpawnsObstaclesCarriesTheFeetAndSavesTheBestTime () {
+	public void EndlessSpawnsObstaclesCarriesTheFeetAndSavesTheBestTime () {
 		UnityEngine.Random.InitState(1);
 		Controller c = Load("ENDLESS");
 		Assert.Equal("0", Text("steps"));
@@ -149,7 +149,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job11_ASceneButtonPullsTheCurtainAndLoadsTheScene () {
+	public void ASceneButtonPullsTheCurtainAndLoadsTheScene () {
 		Load("LevelSelect");
 		Run("click Act1", "wait 0.9");
 		Assert.Equal(0f, Find("curtain").transform.position.y);
@@ -163,7 +163,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job12_PauseFreezesTheLevelAndResumeBringsItBack () {
+	public void PauseFreezesTheLevelAndResumeBringsItBack () {
 		Load("Act1");
 		Run("click button_pause_pause", "wait 1.2");
 		Assert.Equal(0f, Time.timeScale);
@@ -187,7 +187,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job13_OptionsToggleMusicShadowsAndTheControlLayout () {
+	public void OptionsToggleMusicShadowsAndTheControlLayout () {
 		Load("LevelSelect");
 		Run("click option_music", "click option_shadows", "click option_layout");
 		Assert.Equal("music [disabled]", Text("option_music"));
@@ -209,7 +209,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job14_ShopBuysAndTogglesAnAccessory () {
+	public void ShopBuysAndTogglesAnAccessory () {
 		Load("LevelSelect", Prefs("total_medals", 6));
 		Assert.Null(Find("acc_tophat"));
 		Run("click buy_tophat", "wait 1.2");
@@ -227,7 +227,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job15_EndlessUnlocksForTenMedalsThenLoads () {
+	public void EndlessUnlocksForTenMedalsThenLoads () {
 		Load("LevelSelect", Prefs("total_medals", 10));
 		Run("click ENDLESS", "wait 0.2");
 		Assert.NotNull(Find("unlock_dialog"));
@@ -240,14 +240,14 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job16_LinkButtonsOpenTheirUrls () {
+	public void LinkButtonsOpenTheirUrls () {
 		Load("LevelSelect");
 		string sOut = Output(() => Run("click url_twitter", "click url_musopen", "click url_facebook", "click url_ixvarix", "wait 0.1"));
 		Assert.Equal(4, sOut.Split("open URL: http").Length - 1);
 	}
 
 	[Fact]
-	public void Job17_RecordingFollowsTheLevel () {
+	public void RecordingFollowsTheLevel () {
 		string sOut = Output(() => Load("Act1"));
 		Assert.Contains("recording started", sOut);
 		sOut = Output(() => Run("click button_pause_pause", "wait 1.2", "click pause_resume", "wait 1.2"));
@@ -261,7 +261,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job18_SceneryMoves () {
+	public void SceneryMoves () {
 		Controller c = Load("Act1");
 		Vector3 sun = Find("sun").transform.eulerAngles, gem = Find("gem").transform.localScale;
 		Run("mouse hold", "wait 1");
@@ -289,7 +289,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job19_PublicCallsHideTheHudAndEndRecording () {
+	public void PublicCallsHideTheHudAndEndRecording () {
 		Controller c = Load("Act1");
 		c.HideHUD();
 		Assert.False(Find("steps").renderer.enabled);
